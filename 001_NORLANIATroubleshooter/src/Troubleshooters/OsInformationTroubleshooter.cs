@@ -1,0 +1,5 @@
+namespace NORLANIA.Troubleshooter.Troubleshooters;
+
+public partial class OsInformationTroubleshooter : SimpleResultTroubleShooter
+{
+}

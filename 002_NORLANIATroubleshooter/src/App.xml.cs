@@ -1,0 +1,16 @@
+using Microsoft.Maui.Controls;
+
+namespace NORLANIA.Troubleshooter
+{
+    public partial class App : global::Microsoft.Maui.Controls.Application
+    {
+        /// <summary>
+        /// Builds the application object; the XAML-generated InitializeComponent loads its
+        /// resources.
+        /// </summary>
+        public App()
+        {
+            InitializeComponent();
+        }
+    }
+}

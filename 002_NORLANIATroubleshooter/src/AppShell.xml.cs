@@ -1,0 +1,15 @@
+using Microsoft.Maui.Controls;
+
+namespace NORLANIA.Troubleshooter
+{
+    public partial class AppShell : global::Microsoft.Maui.Controls.Shell
+    {
+        /// <summary>
+        /// The shell defined in XAML; InitializeComponent must run before use.
+        /// </summary>
+        public AppShell()
+        {
+            InitializeComponent();
+        }
+    }
+}
