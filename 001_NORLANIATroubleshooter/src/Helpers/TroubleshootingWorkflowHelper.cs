@@ -1,3 +1,6 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
 using NORLANIA.Troubleshooter.Services;
 
 namespace NORLANIA.Troubleshooter.Helpers
@@ -45,5 +48,19 @@ namespace NORLANIA.Troubleshooter.Helpers
         private const string UploadingMessage = "Uploading results...";
         private const string ManualSendMessage = "Failed to upload, please manually send the analysis zip file";
         private const string UploadSucceededMessage = "All done, you can let support know the ZIP file uploaded.";
+
+        /// <summary>
+        /// Runs the checks, hands their results to the processor and shows each step's message.
+        /// </summary>
+        public static async Task<TroubleshootingWorkflowResult> RunAsync(TroubleshootingRunner runner, ITroubleshootResultsProcessor processor, Action<string> showMessage)
+        {
+            showMessage(RunningMessage);
+            var results = await runner.RunAsync();
+            showMessage(UploadingMessage);
+            var uploaded = await processor.ProcessResultsAsync(results);
+            var message = uploaded ? UploadSucceededMessage : ManualSendMessage;
+            showMessage(message);
+            return new TroubleshootingWorkflowResult(uploaded, message, results.Sum(r => r.result.ResultItems.Count));
+        }
     }
 }

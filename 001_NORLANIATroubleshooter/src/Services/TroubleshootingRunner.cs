@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
 using NORLANIA.Troubleshooter.Services;
 using NORLANIA.Troubleshooter.Troubleshooters;
 using Instances = NORLANIA.Troubleshooter.Services.SimpleIoC;
@@ -14,5 +16,24 @@ public class TroubleshootingRunner
     public TroubleshootingRunner(IPlatform platform)
     {
         this.platform = platform;
+    }
+
+    /// <summary>
+    /// Runs each registered check whose flag matches the platform, one after another.
+    /// </summary>
+    public async Task<List<(string toolName, TroubleShootResult result)>> RunAsync()
+    {
+        var results = new List<(string toolName, TroubleShootResult result)>();
+        foreach (var (_, instance) in Instances.RegisteredTypes.ToArray())
+        {
+            if (instance is ITroubleshooter troubleshooter
+                && (this.platform.OperatingSystem_IsWindows() ? troubleshooter.RunOnWindows
+                    : this.platform.OperatingSystem_IsMacOS() && troubleshooter.RunOnMacOs))
+            {
+                results.Add((troubleshooter.GetType().Name, await troubleshooter.RunAsync()));
+            }
+        }
+
+        return results;
     }
 }

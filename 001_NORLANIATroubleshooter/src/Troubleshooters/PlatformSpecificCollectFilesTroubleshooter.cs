@@ -14,8 +14,8 @@ public abstract class PlatformSpecificCollectFilesTroubleshooter : CollectFilesT
         this.platform = platform;
     }
 
-    public override bool RunOnWindows { get; }
-    public override bool RunOnMacOs { get; }
+    public override bool RunOnWindows { get; } = true;
+    public override bool RunOnMacOs { get; } = true;
 
     /// <summary>
     /// Lists used when the platform reports Windows or macOS; subclasses supply both.
@@ -26,5 +26,8 @@ public abstract class PlatformSpecificCollectFilesTroubleshooter : CollectFilesT
     /// <summary>
     /// Sealed so subclasses cannot bypass the per-platform lists.
     /// </summary>
-    protected sealed override List<(string Name, string ActualPath)> TargetFiles { get; }
+    protected sealed override List<(string Name, string ActualPath)> TargetFiles =>
+        this.platform.OperatingSystem_IsWindows() ? this.TargetFilesWindows
+        : this.platform.OperatingSystem_IsMacOS() ? this.TargetFilesMacOs
+        : new List<(string Name, string ActualPath)>();
 }
