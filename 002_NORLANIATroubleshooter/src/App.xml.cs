@@ -12,5 +12,7 @@ namespace NORLANIA.Troubleshooter
         {
             InitializeComponent();
         }
+
+        protected override Window CreateWindow(IActivationState activationState) => new Window(new AppShell());
     }
 }

@@ -6,6 +6,13 @@ namespace NORLANIA.Troubleshooter;
 
 public partial class MainPage : ContentPage
 {
+    string resultLog = "";
+
+    /// <summary>
+    /// The page of the window that shows this page; null before it is shown.
+    /// </summary>
+    Page Page => Window?.Page;
+
     public MainPage()
     {
         InitializeComponent();
@@ -109,7 +116,7 @@ public partial class MainPage : ContentPage
                 captureWindow.BackToTestMgrPage += captureWindow_BackToTestMgrPge;
                 page.Title = "GPU Driver Detection";
                 Grid grid = new Grid();
-                grid.SetBinding(Layout.IsEnabledProperty, static (MainPage vm) => vm.IsBusy, source: this);
+                grid.SetBinding(VisualElement.IsEnabledProperty, static (MainPage vm) => vm.IsBusy, source: this);
                 grid.Children.Add(detectorBrowser);
                 // The capture window is added after the browser, so it is drawn above it in the
                 // same grid cell.
@@ -286,12 +293,31 @@ public partial class MainPage : ContentPage
     /// </summary>
     void SetActionButtonsEnabled(bool isEnabled)
     {
+        // While the buttons are off a test page is open, and the GPU page is enabled only then.
+        IsBusy = !isEnabled;
         CounterBtn.IsEnabled = isEnabled;
         GraphicsDriverBtn.IsEnabled = isEnabled;
         WebGlTestBtn.IsEnabled = isEnabled;
         MicTestBtn.IsEnabled = isEnabled;
         WebcamTestBtn.IsEnabled = isEnabled;
     }
+
+    /// <summary>
+    /// Leaves the test page and turns the buttons on again.
+    /// </summary>
+    async void captureWindow_BackToTestMgrPge(object sender, EventArgs e)
+    {
+        try
+        {
+            await Navigation.PopAsync();
+            SetActionButtonsEnabled(true);
+        }
+        catch (Exception ex) { Debug.WriteLine(ex); }
+    }
+
+    void detectorBrowser_Navigating(object sender, WebNavigatingEventArgs e) => AppendResultLog($"Navigating: {e.Url}");
+
+    void detectorBrowser_Navigated(object sender, WebNavigatedEventArgs e) => AppendResultLog($"Navigated: {e.Url} ({e.Result})");
 
     void AppendResultLog(string message)
     {

@@ -1,10 +1,4 @@
 using NORLANIA.Troubleshooter.Helpers;
-using NORLANIA.Troubleshooter.Lib.Models.Config;
-using NORLANIA.Troubleshooter.Lib.Services;
-using NORLANIA.Troubleshooter.Lib.Services.Diagnostic;
-using NORLANIA.Troubleshooter.Lib.ViewModels.Home;
-using NORLANIA.Troubleshooter.Lib.ViewModels.Remediation;
-using NORLANIA.Troubleshooter.Lib.Views;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
 
@@ -21,6 +15,10 @@ namespace NORLANIA.Troubleshooter
         public static IPlatform Instance { get; }
         public string FileSystem_AppDataDirectory
         { get { return FileSystem.Current.AppDataDirectory; } }
+        public bool OperatingSystem_IsWindows()
+        { return DeviceInfo.Platform == DevicePlatform.WinUI; }
+        public bool OperatingSystem_IsMacOS()
+        { return DeviceInfo.Platform == DevicePlatform.MacCatalyst || DeviceInfo.Platform == DevicePlatform.macOS; }
     }
     public static class MauiProgram
     {
