@@ -293,7 +293,7 @@ public partial class MainPage : ContentPage
     /// </summary>
     void SetActionButtonsEnabled(bool isEnabled)
     {
-        // While the buttons are off a test page is open, and the GPU page is enabled only then.
+        // The page is busy while its buttons are off; the GPU page is bound to be enabled only then.
         IsBusy = !isEnabled;
         CounterBtn.IsEnabled = isEnabled;
         GraphicsDriverBtn.IsEnabled = isEnabled;
