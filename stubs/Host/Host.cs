@@ -10,7 +10,7 @@ namespace NORLANIA.Troubleshooter.Host;
 
 public sealed class Host
 {
-    public static readonly MainLoop Loop = new MainLoop();
+    private static readonly MainLoop Loop = new MainLoop();
 
     private Host(Window window)
     {
@@ -18,15 +18,15 @@ public sealed class Host
         this.MainPage = (MainPage)this.Shell.CurrentPage;
     }
 
-    public Shell Shell { get; }
+    private Shell Shell { get; }
 
-    public MainPage MainPage { get; }
+    private MainPage MainPage { get; }
 
-    public ContentPage TopPage => (ContentPage)this.Shell.Navigation.NavigationStack.LastOrDefault() ?? this.MainPage;
+    private ContentPage TopPage => (ContentPage)this.Shell.Navigation.NavigationStack.LastOrDefault() ?? this.MainPage;
 
-    public WebView Browser => (this.TopPage.Content as Grid)?.Children.OfType<WebView>().FirstOrDefault();
+    private WebView Browser => (this.TopPage.Content as Grid)?.Children.OfType<WebView>().FirstOrDefault();
 
-    public CaptureWindow CaptureWindow => (this.TopPage.Content as Grid)?.Children.OfType<CaptureWindow>().FirstOrDefault();
+    private CaptureWindow CaptureWindow => (this.TopPage.Content as Grid)?.Children.OfType<CaptureWindow>().FirstOrDefault();
 
     /// <summary>
     /// Starts the app as MacCatalyst, or as WinUI for the Windows head, with its app data under

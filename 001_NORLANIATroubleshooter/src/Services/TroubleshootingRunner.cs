@@ -24,7 +24,7 @@ public class TroubleshootingRunner
     public async Task<List<(string toolName, TroubleShootResult result)>> RunAsync()
     {
         var results = new List<(string toolName, TroubleShootResult result)>();
-        foreach (var (_, instance) in Instances.RegisteredTypes.ToArray())
+        foreach (var (_, instance) in Instances.RegisteredTypes)
         {
             if (instance is ITroubleshooter troubleshooter
                 && (this.platform.OperatingSystem_IsWindows() ? troubleshooter.RunOnWindows
