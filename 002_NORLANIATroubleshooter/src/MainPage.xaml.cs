@@ -203,9 +203,9 @@ public partial class MainPage : ContentPage
 
             // Register HTTP Server
             var getMicrophoneDevicesTest = new WebViewCallbackTest("mic_service_test");
-            // Registration runs on a background task and is not awaited, so the page below may
-            // load before the microphone test is registered.
-            Task.Factory.StartNew(async () => await WebServer.AddTest(Constants.WebViewMicServiceTestUrl, getMicrophoneDevicesTest));
+            // The test is registered before the page below is shown, so the local server can
+            // already answer when it loads.
+            await WebServer.AddTest(Constants.WebViewMicServiceTestUrl, getMicrophoneDevicesTest);
 
             if (Page != null)
             {

@@ -79,10 +79,7 @@ public class AppTests
         Assert.Contains("GPU results from macOS: {\"vendor\":\"x\"}", Shown.ToString());
         host.Handle("back");
         host.Handle("MicTestBtn");
-        var answer = await client.GetAsync(Constants.WebViewMicServiceTestUrl);
-        for (var i = 0; i < 50 && !answer.IsSuccessStatusCode; i++)
-            answer = await client.GetAsync(Constants.WebViewMicServiceTestUrl);
-        Assert.True(answer.IsSuccessStatusCode);
+        Assert.True((await client.GetAsync(Constants.WebViewMicServiceTestUrl)).IsSuccessStatusCode);
         Assert.Contains("mic_service_test called", Shown.ToString());
     }
 }
