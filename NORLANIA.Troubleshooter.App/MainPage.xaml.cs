@@ -67,7 +67,7 @@ public partial class MainPage : ContentPage
             // The page waits three seconds for the detector script, then redirects to the local
             // server on port 5090 with the GPU data as query parameters; the GPU_RESULTS path and
             // the os and JSON_gpu_data names must match what the local server expects.
-            var html_content = $@"<html>
+            var htmlContent = $@"<html>
   <head></head>
   <body>
     <script type='text/javascript' src='https://detector.example/settings/webTester/js/detector.js'></script>
@@ -80,7 +80,7 @@ public partial class MainPage : ContentPage
   </body>
 </html>";
             // The first argument is the test's name and the second is the page it serves.
-            var threeDRenderTest = new WebViewCallbackTest("3d_render_test", html_content);
+            var threeDRenderTest = new WebViewCallbackTest("3d_render_test", htmlContent);
             // The test is registered before the browser is shown, so the local server can already
             // answer when the page loads.
             WebServer.AddTest("/gpu_render_test", threeDRenderTest);
@@ -111,9 +111,9 @@ public partial class MainPage : ContentPage
                 detectorBrowser.Navigating += detectorBrowser_Navigating;
                 // The final address is the base, then the chosen arguments, then e_code, for
                 // example base?driverpage?serial_number=X&e_code=Y.
-                detectorBrowser.Source = $"{Constants.GetiBaseUrl}?{urlArgs}&e_code={Constants.ErrorCode}";
+                detectorBrowser.Source = $"{Constants.GetBaseUrl}?{urlArgs}&e_code={Constants.ErrorCode}";
                 var captureWindow = new CaptureWindow();
-                captureWindow.BackToTestMgrPage += captureWindow_BackToTestMgrPge;
+                captureWindow.BackToTestMgrPage += captureWindow_BackToTestMgrPage;
                 page.Title = "GPU Driver Detection";
                 Grid grid = new Grid();
                 grid.SetBinding(VisualElement.IsEnabledProperty, static (MainPage vm) => vm.IsBusy, source: this);
@@ -161,11 +161,11 @@ public partial class MainPage : ContentPage
                     // marshalled to the main thread. Any message containing the marker counts, not
                     // only an exact match.
                     if (message.Contains("BACK_TO_TEST_MGR_PAGE"))
-                        Device.BeginInvokeOnMainThread(() => captureWindow_BackToTestMgrPge(null, null));
+                        Device.BeginInvokeOnMainThread(() => captureWindow_BackToTestMgrPage(null, null));
                 };
                 // Both the button event and the script message lead to the same handler, so either
                 // way returns to the main page.
-                captureWindow.BackToTestMgrPage += captureWindow_BackToTestMgrPge; // if users press Back to application button
+                captureWindow.BackToTestMgrPage += captureWindow_BackToTestMgrPage; // if users press Back to application button
                 var detectorBrowser = new WebView()
                 {
                     HorizontalOptions = LayoutOptions.FillAndExpand,
@@ -216,9 +216,9 @@ public partial class MainPage : ContentPage
                 {
                     Debug.WriteLine($"Message from Javascript: {message}");
                     if (message.Contains("BACK_TO_TEST_MGR_PAGE"))
-                        Device.BeginInvokeOnMainThread(() => captureWindow_BackToTestMgrPge(null, null));
+                        Device.BeginInvokeOnMainThread(() => captureWindow_BackToTestMgrPage(null, null));
                 };
-                captureWindow.BackToTestMgrPage += captureWindow_BackToTestMgrPge; // if users press Back to application button
+                captureWindow.BackToTestMgrPage += captureWindow_BackToTestMgrPage; // if users press Back to application button
                 var detectorBrowser = new WebView()
                 {
                     HorizontalOptions = LayoutOptions.FillAndExpand,
@@ -262,9 +262,9 @@ public partial class MainPage : ContentPage
                 {
                     Debug.WriteLine($"Message from Javascript: {message}");
                     if (message.Contains("BACK_TO_TEST_MGR_PAGE"))
-                        Device.BeginInvokeOnMainThread(() => captureWindow_BackToTestMgrPge(null, null));
+                        Device.BeginInvokeOnMainThread(() => captureWindow_BackToTestMgrPage(null, null));
                 };
-                captureWindow.BackToTestMgrPage += captureWindow_BackToTestMgrPge; // if users press Back to application button
+                captureWindow.BackToTestMgrPage += captureWindow_BackToTestMgrPage; // if users press Back to application button
                 var detectorBrowser = new WebView()
                 {
                     HorizontalOptions = LayoutOptions.FillAndExpand,
@@ -295,7 +295,7 @@ public partial class MainPage : ContentPage
     {
         // The page is busy while its buttons are off; the GPU page is bound to be enabled only then.
         IsBusy = !isEnabled;
-        CounterBtn.IsEnabled = isEnabled;
+        StartBtn.IsEnabled = isEnabled;
         GraphicsDriverBtn.IsEnabled = isEnabled;
         WebGlTestBtn.IsEnabled = isEnabled;
         MicTestBtn.IsEnabled = isEnabled;
@@ -305,7 +305,7 @@ public partial class MainPage : ContentPage
     /// <summary>
     /// Leaves the test page and turns the buttons on again.
     /// </summary>
-    async void captureWindow_BackToTestMgrPge(object sender, EventArgs e)
+    async void captureWindow_BackToTestMgrPage(object sender, EventArgs e)
     {
         try
         {

@@ -22,7 +22,7 @@ public static class Constants
     public static string Serial => CommandLine.Arguments.ParseArguments(CommandArgs).Get<string>("-serial");
     public static string ErrorCode => CommandLine.Arguments.ParseArguments(CommandArgs).Get<string>("-errorcode");
 
-    public static string GetiBaseUrl => Configuration["TroubleshooterBaseUrl"];
+    public static string GetBaseUrl => Configuration["TroubleshooterBaseUrl"];
     public static string GetWebGlTestBreakoutPage => Configuration["WebGlTestBreakoutPage"];
     public static string GetMicTestBreakoutPage => Configuration["MicTestBreakoutPage"];
     public static string GetScreenRecordingBreakoutPage => Configuration["ScreenRecordingBreakoutPage"];

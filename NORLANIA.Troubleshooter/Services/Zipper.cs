@@ -25,8 +25,8 @@ namespace NORLANIA.Troubleshooter.Services
                     var entryName= $"{toolName}/{name}";
                     var fileEntry = archive.CreateEntry(entryName);
                     // Each entry's writer is disposed before the next entry is created.
-                    using var stream2 = fileEntry.Open();
-                    using var streamWriter = new StreamWriter(stream2);
+                    using var entryStream = fileEntry.Open();
+                    using var streamWriter = new StreamWriter(entryStream);
                     await streamWriter.WriteAsync(content);
                 }
             }

@@ -38,14 +38,14 @@ public class AppTests
     {
         var host = Start("-serial", serial);
 
-        host.Handle("CounterBtn");
+        host.Handle("StartBtn");
 
         var shown = Shown.ToString();
         Assert.Contains("All done, you can let support know the ZIP file uploaded.", shown);
         Assert.Contains($"Troubleshooting has finished.{Environment.NewLine}{signals}", shown);
         var fallback = Directory.GetFiles(Path.Combine(Folder, "AppData")).OrderBy(File.GetLastWriteTimeUtc).Last();
         Assert.Equal(File.ReadAllBytes(fallback), File.ReadAllBytes(Path.Combine(Folder, "blobs", Path.GetFileName(fallback))));
-        Assert.EndsWith("Enabled: CounterBtn, GraphicsDriverBtn, WebGlTestBtn, MicTestBtn, WebcamTestBtn", host.Describe());
+        Assert.EndsWith("Enabled: StartBtn, GraphicsDriverBtn, WebGlTestBtn, MicTestBtn, WebcamTestBtn", host.Describe());
     }
 
     [Theory]
@@ -64,7 +64,7 @@ public class AppTests
         host.Handle("load");
         Assert.Contains($"Navigated: {address} (Success)", Shown.ToString());
         host.Handle(leave);
-        Assert.Equal("Pages: Troubleshooter\nBrowser: \nEnabled: CounterBtn, GraphicsDriverBtn, WebGlTestBtn, MicTestBtn, WebcamTestBtn", host.Describe());
+        Assert.Equal("Pages: Troubleshooter\nBrowser: \nEnabled: StartBtn, GraphicsDriverBtn, WebGlTestBtn, MicTestBtn, WebcamTestBtn", host.Describe());
     }
 
     [Fact]
