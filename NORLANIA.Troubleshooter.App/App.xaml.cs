@@ -2,7 +2,7 @@ using Microsoft.Maui.Controls;
 
 namespace NORLANIA.Troubleshooter
 {
-    public partial class App : global::Microsoft.Maui.Controls.Application
+    public partial class App : Application
     {
         /// <summary>
         /// Builds the application object; the XAML-generated InitializeComponent loads its

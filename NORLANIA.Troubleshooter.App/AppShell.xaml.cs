@@ -2,7 +2,7 @@ using Microsoft.Maui.Controls;
 
 namespace NORLANIA.Troubleshooter
 {
-    public partial class AppShell : global::Microsoft.Maui.Controls.Shell
+    public partial class AppShell : Shell
     {
         /// <summary>
         /// The shell defined in XAML; InitializeComponent must run before use.

@@ -48,7 +48,7 @@ public partial class MainPage : ContentPage
                 var accountSummary = await troubleshooter.GetAccountSummary(Constants.CommandArgs);
                 // Signals count as enabled whenever the summary has a non-null SIGNALS value; a
                 // null summary counts as disabled.
-                UIHelpers.ShowMultilineMessage(new string[] { Constants.StandardText, Constants.SignalsEnabled(accountSummary?.SIGNALS != null ? true : false) });
+                UIHelpers.ShowMultilineMessage(new string[] { Constants.StandardText, Constants.SignalsEnabled(accountSummary?.SIGNALS != null) });
             }
 
             SetActionButtonsEnabled(true);
@@ -89,7 +89,7 @@ public partial class MainPage : ContentPage
             // With -rundriverchecks the checks page is opened without the serial number; otherwise
             // the driver page gets serial_number.
             if (Constants.CommandArgs.Contains("-rundriverchecks"))
-                urlArgs = $"{Constants.GpuDriverChecks}";
+                urlArgs = Constants.GpuDriverChecks;
             else
                 urlArgs = $"{Constants.GpuDriverPage}?serial_number={Constants.Serial}";
 
@@ -152,8 +152,7 @@ public partial class MainPage : ContentPage
             if (Page != null)
             {
                 ContentPage page = new ContentPage();
-                CaptureWindow captureWindow;
-                captureWindow = new CaptureWindow();
+                var captureWindow = new CaptureWindow();
                 captureWindow.webView1.ImplicitHandler = message =>
                 {
                     Debug.WriteLine($"Message from Javascript: {message}");
@@ -256,8 +255,7 @@ public partial class MainPage : ContentPage
             if (Page != null)
             {
                 ContentPage captureWindowPage = new ContentPage();
-                CaptureWindow captureWindow;
-                captureWindow = new CaptureWindow();
+                var captureWindow = new CaptureWindow();
                 captureWindow.webView1.ImplicitHandler = message =>
                 {
                     Debug.WriteLine($"Message from Javascript: {message}");
@@ -321,10 +319,7 @@ public partial class MainPage : ContentPage
 
     void AppendResultLog(string message)
     {
-        // Clearing the log only when it is already empty leaves any earlier text in place; each
-        // call adds one CRLF-terminated line.
-        if (resultLog.Length == 0)
-            resultLog = "";
+        // Each call adds one CRLF-terminated line.
         resultLog += $"{message}\r\n";
         Debug.WriteLine(message);
     }

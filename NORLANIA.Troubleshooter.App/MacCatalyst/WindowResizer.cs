@@ -1,5 +1,3 @@
-using Microsoft.Maui.Controls;
-
 namespace NORLANIA.Troubleshooter.MacCatalyst
 {
     public class WindowResizer : IWindowResizer

@@ -1,7 +1,6 @@
 using System;
 using System.Net.Http;
 using System.Threading.Tasks;
-using System.Web;
 
 namespace NORLANIA.Troubleshooter.Services
 {
@@ -21,8 +20,6 @@ namespace NORLANIA.Troubleshooter.Services
         public async Task<bool> UploadBlobAsync(byte[] blobData, string blobUrl)
         {
             using var response = await this.httpClient.PutAsync(blobUrl, new ByteArrayContent(blobData));
-
-            var content = await response.Content.ReadAsStringAsync();
             return response.IsSuccessStatusCode;
         }
     }

@@ -1,4 +1,3 @@
-using System.Threading.Tasks;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using NORLANIA.Troubleshooter.Troubleshooters;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using NORLANIA.Troubleshooter.Services;
 using NORLANIA.Troubleshooter.Troubleshooters;
 using Instances = NORLANIA.Troubleshooter.Services.SimpleIoC;
 
