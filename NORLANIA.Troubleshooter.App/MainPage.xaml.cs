@@ -153,7 +153,7 @@ public partial class MainPage : ContentPage
             {
                 ContentPage page = new ContentPage();
                 var captureWindow = new CaptureWindow();
-                captureWindow.webView1.ImplicitHandler = message =>
+                captureWindow.webView.ImplicitHandler = message =>
                 {
                     Debug.WriteLine($"Message from Javascript: {message}");
                     // Messages from the page script arrive off the UI thread, so going back is
@@ -211,7 +211,7 @@ public partial class MainPage : ContentPage
                 ContentPage page = new ContentPage();
 
                 var captureWindow = new CaptureWindow();
-                captureWindow.webView1.ImplicitHandler = message =>
+                captureWindow.webView.ImplicitHandler = message =>
                 {
                     Debug.WriteLine($"Message from Javascript: {message}");
                     if (message.Contains("BACK_TO_TEST_MGR_PAGE"))
@@ -256,7 +256,7 @@ public partial class MainPage : ContentPage
             {
                 ContentPage captureWindowPage = new ContentPage();
                 var captureWindow = new CaptureWindow();
-                captureWindow.webView1.ImplicitHandler = message =>
+                captureWindow.webView.ImplicitHandler = message =>
                 {
                     Debug.WriteLine($"Message from Javascript: {message}");
                     if (message.Contains("BACK_TO_TEST_MGR_PAGE"))

@@ -6,14 +6,14 @@ namespace NORLANIA.Troubleshooter.Lib;
 /// </summary>
 public class CaptureWindow : ContentView
 {
-    public readonly CaptureWebView webView1 = new CaptureWebView();
+    public readonly CaptureWebView webView = new CaptureWebView();
 
     public CaptureWindow()
     {
         var backButton = new Button { Text = "Back to application" };
         backButton.Clicked += (sender, e) => BackToTestMgrPage?.Invoke(this, e);
         VerticalOptions = LayoutOptions.End;
-        Content = new VerticalStackLayout { Children = { backButton, webView1 } };
+        Content = new VerticalStackLayout { Children = { backButton, webView } };
     }
 
     public event EventHandler BackToTestMgrPage;

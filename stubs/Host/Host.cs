@@ -48,7 +48,7 @@ public sealed class Host
 
     /// <summary>
     /// A button's x:Name clicks it; "back" presses the top page's Back to application button;
-    /// "message TEXT" delivers a script message to its webView1; "load" makes its browser report
+    /// "message TEXT" delivers a script message to its webView; "load" makes its browser report
     /// navigating to and having loaded its address.
     /// </summary>
     public void Handle(string line) => Loop.Run(() =>
@@ -58,7 +58,7 @@ public sealed class Host
         else if (line == "back")
             ((IButtonController)((Layout)this.CaptureWindow.Content).Children.OfType<Button>().First()).SendClicked();
         else if (line.StartsWith("message "))
-            ((IHybridWebView)this.CaptureWindow.webView1).RawMessageReceived(line["message ".Length..]);
+            ((IHybridWebView)this.CaptureWindow.webView).RawMessageReceived(line["message ".Length..]);
         else if (line == "load")
         {
             var source = this.Browser.Source;
